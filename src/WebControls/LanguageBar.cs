@@ -11,6 +11,8 @@ using Telerik.Cms.Web.UI;
 using Telerik.Localization.Configuration;
 using Telerik.Localization.Resources;
 
+[assembly: WebResource("Telerik.Localization.Resources.LanguageBar.js", "text/javascript")]
+
 namespace Telerik.Localization.WebControls
 {
     /// <summary>
