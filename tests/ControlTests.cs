@@ -69,17 +69,24 @@ namespace Telerik.Localization.Tests
 			HttpContext context = new HttpContext(new Request(writer));
 			context.Items["cmscurrcult"] = new CultureInfo(siteCulture);
 			HttpContext.Current = context;
+			CultureInfo saved = Thread.CurrentThread.CurrentUICulture;
 			Thread.CurrentThread.CurrentUICulture = new CultureInfo(uiCulture);
-
-			TestPage page = new TestPage();
-			if (languageList)
+			try
 			{
-				page.Bar.LayoutTemplate = new ListTemplate();
-				page.Bar.PostBack = true;
+				TestPage page = new TestPage();
+				if (languageList)
+				{
+					page.Bar.LayoutTemplate = new ListTemplate();
+					page.Bar.PostBack = true;
+				}
+				page.ProcessRequest(context);
+				context.Response.Flush();
+				return writer.ToString();
 			}
-			page.ProcessRequest(context);
-			context.Response.Flush();
-			return writer.ToString();
+			finally
+			{
+				Thread.CurrentThread.CurrentUICulture = saved;
+			}
 		}
 	}
 
