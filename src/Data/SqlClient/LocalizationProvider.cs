@@ -100,8 +100,7 @@ namespace Telerik.Localization.Data.SqlClient
 			using (DbConnection connection = this.OpenConnection())
 			using (DbTransaction transaction = connection.BeginTransaction())
 			{
-				this.Execute(transaction, "DELETE FROM LocalizedData WHERE Application = @app AND ItemID = @id AND Culture = @culture", parameters);
-				this.Execute(transaction, "DELETE FROM LocalizedItems WHERE Application = @app AND ItemID = @id AND Culture = @culture", parameters);
+				this.Delete(transaction, "ItemID = @id AND Culture = @culture", parameters);
 				this.Execute(transaction, "INSERT INTO LocalizedItems (Application, ItemID, Culture) VALUES (@app, @id, @culture)", parameters);
 				foreach (ILocalizedData data in item.Data)
 				{
@@ -185,10 +184,15 @@ namespace Telerik.Localization.Data.SqlClient
 			using (DbConnection connection = this.OpenConnection())
 			using (DbTransaction transaction = connection.BeginTransaction())
 			{
-				this.Execute(transaction, "DELETE FROM LocalizedData WHERE Application = @app AND " + filter, parameters);
-				this.Execute(transaction, "DELETE FROM LocalizedItems WHERE Application = @app AND " + filter, parameters);
+				this.Delete(transaction, filter, parameters);
 				transaction.Commit();
 			}
+		}
+
+		private void Delete(DbTransaction transaction, string filter, params object[] parameters)
+		{
+			this.Execute(transaction, "DELETE FROM LocalizedData WHERE Application = @app AND " + filter, parameters);
+			this.Execute(transaction, "DELETE FROM LocalizedItems WHERE Application = @app AND " + filter, parameters);
 		}
 
 		private void Execute(DbTransaction transaction, string sql, params object[] parameters)
