@@ -212,24 +212,28 @@ namespace Telerik.Localization
 			{
 				// Stays null when no mappings are configured, so the check re-runs on each access;
 				// HasMapping relies on this null.
+				// The maps are filled in locals and stored only when complete, the reverse map first,
+				// so a concurrent first request never sees them half built.
 				if (cultureMappings == null && ConfigHelper.Handler.CultureMappings.Count > 0)
 				{
-					cultureMappings = new Dictionary<string, string>();
+					IDictionary<string, string> mappings = new Dictionary<string, string>();
 
-					mappingKeys = new Dictionary<string, string>();
+					IDictionary<string, string> keys = new Dictionary<string, string>();
 
 					foreach (Telerik.Localization.Configuration.CultureMappingElement element in ConfigHelper.Handler.CultureMappings)
 					{
 						// Keys are stored lower-case; a duplicate key throws ArgumentException
 						// here.
-						cultureMappings.Add(element.Key.ToLower(), element.Culture);
+						mappings.Add(element.Key.ToLower(), element.Culture);
 						// When several keys map to one culture, only the first key becomes that
 						// culture's reverse mapping.
-						if (!mappingKeys.Keys.Contains(element.Culture.ToLower()))
+						if (!keys.Keys.Contains(element.Culture.ToLower()))
 						{
-							mappingKeys.Add(element.Culture.ToLower(),element.Key);
+							keys.Add(element.Culture.ToLower(),element.Key);
 						}
 					}
+					mappingKeys = keys;
+					cultureMappings = mappings;
 				}
 				return cultureMappings;
 			}

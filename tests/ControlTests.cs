@@ -50,6 +50,7 @@ namespace Telerik.Localization.Tests
 		private class TestPage : Page
 		{
 			public LanguageBar Bar = new LanguageBar { ID = "bar" };
+			public int DisabledItem = -1;
 
 			protected override void FrameworkInitialize()
 			{
@@ -58,12 +59,20 @@ namespace Telerik.Localization.Tests
 				this.Controls.Add(form);
 				form.Controls.Add(this.Bar);
 			}
+
+			protected override void OnLoad(EventArgs e)
+			{
+				base.OnLoad(e);
+				if (this.DisabledItem >= 0)
+					((LanguageList)this.Bar.Controls[0].FindControl("languageList")).Items[this.DisabledItem].Enabled = false;
+			}
 		}
 
 		/// <summary>
-		/// Renders the page in the given UI culture, with the site culture in the request items.
+		/// Renders the page in the given UI culture, with the site culture in the request items; with a
+		/// language list, the item at disabledItem (if any) is disabled.
 		/// </summary>
-		public string Render(string uiCulture, string siteCulture, bool languageList)
+		public string Render(string uiCulture, string siteCulture, bool languageList, int disabledItem = -1)
 		{
 			StringWriter writer = new StringWriter();
 			HttpContext context = new HttpContext(new Request(writer));
@@ -78,6 +87,7 @@ namespace Telerik.Localization.Tests
 				{
 					page.Bar.LayoutTemplate = new ListTemplate();
 					page.Bar.PostBack = true;
+					page.DisabledItem = disabledItem;
 				}
 				page.ProcessRequest(context);
 				context.Response.Flush();
@@ -113,10 +123,17 @@ namespace Telerik.Localization.Tests
 			string html = HttpUtility.HtmlDecode(PageHost.Instance.Value.Render("fr-FR", "fr", true));
 
 			Assert.Contains("<ul id=\"bar_ctl00_languageList\">", html);
-			string[] links = Regex.Matches(html, "<li><a id=\"[^\"]*\"( class=\"sfSelected\")? href=\"javascript:languageBars\\['bar_ctl00_languageList'\\].Submit\\('([^']*)'\\);\">([^<]*)</a></li>").Cast<Match>()
-				.Select(m => m.Groups[2].Value + "=" + m.Groups[3].Value + (m.Groups[1].Success ? "*" : "")).ToArray();
-			Assert.Equal(new[] { "en=English", "Deutsch=Deutsch", "fr=français*" }, links);
+			Assert.Equal(new[] { "en=English", "Deutsch=Deutsch", "fr=français*" }, Links(html));
 			Assert.Contains("\"__doPostBack('bar','')\"", html);
+
+			// A disabled item gets no link, and the others keep their own texts and commands.
+			Assert.Equal(new[] { "Deutsch=Deutsch", "fr=français*" }, Links(HttpUtility.HtmlDecode(PageHost.Instance.Value.Render("fr-FR", "fr", true, 0))));
+		}
+
+		private static string[] Links(string html)
+		{
+			return Regex.Matches(html, "<li><a id=\"[^\"]*\"( class=\"sfSelected\")? href=\"javascript:languageBars\\['bar_ctl00_languageList'\\].Submit\\('([^']*)'\\);\">([^<]*)</a></li>").Cast<Match>()
+				.Select(m => m.Groups[2].Value + "=" + m.Groups[3].Value + (m.Groups[1].Success ? "*" : "")).ToArray();
 		}
 
 		[Fact]

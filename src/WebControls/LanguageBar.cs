@@ -213,9 +213,9 @@ namespace Telerik.Localization.WebControls
                     LocalizationManager.PersistenceMode.ToString());
 
                 this.Page.ClientScript.RegisterClientScriptResource(typeof(LanguageBar), "Telerik.Localization.Resources.LanguageBar.js");
-                // Keyed by the control ID, so two bars with the same ID register only one startup
-                // script.
-                this.Page.ClientScript.RegisterStartupScript(this.GetType(), this.ID, script, true);
+                // Keyed by the client ID, which is unique on the page, so each bar registers its own
+                // startup script.
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), this.ClientID, script, true);
             }
 
         }

@@ -212,12 +212,15 @@ namespace Telerik.Localization.WebControls
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
-            // listItems holds entries only for enabled items, so with a disabled item the indexes
-            // no longer line up with Items.
+            // listItems holds entries only for enabled items, so it is indexed by a separate count
+            // that skips disabled items.
+            int enabledIndex = 0;
             for (int i = 0; i < this.Items.Count; i++)
             {
                 ListItem item = this.Items[i];
-                Control c = listItems[i];
+                if (!item.Enabled)
+                    continue;
+                Control c = listItems[enabledIndex++];
                 if (c is HyperLink)
                 {
                     HyperLink link = (HyperLink)c;
