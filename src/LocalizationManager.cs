@@ -212,8 +212,6 @@ namespace Telerik.Localization
 			{
 				// Stays null when no mappings are configured, so the check re-runs on each access;
 				// HasMapping relies on this null.
-				// The maps are filled in locals and stored only when complete, the reverse map first,
-				// so a concurrent first request never sees them half built.
 				if (cultureMappings == null && ConfigHelper.Handler.CultureMappings.Count > 0)
 				{
 					IDictionary<string, string> mappings = new Dictionary<string, string>();
@@ -232,6 +230,8 @@ namespace Telerik.Localization
 							keys.Add(element.Culture.ToLower(),element.Key);
 						}
 					}
+					// Stored only when complete, the reverse map first, so a concurrent first
+					// request never sees them half built.
 					mappingKeys = keys;
 					cultureMappings = mappings;
 				}
