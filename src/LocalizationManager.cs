@@ -581,7 +581,7 @@ namespace Telerik.Localization
 				// Walks up parents until a neutral culture, stopping at the invariant culture,
 				// whose parent is itself. For "zh-Hant-TW" it passes "zh-Hant" and stops at the
 				// first neutral ancestor.
-				while (!neutralCulture.IsNeutralCulture && (object)neutralCulture.Parent != (object)neutralCulture)
+				while (!neutralCulture.IsNeutralCulture && neutralCulture.Parent != neutralCulture)
 					neutralCulture = neutralCulture.Parent;
 
 				return neutralCulture;

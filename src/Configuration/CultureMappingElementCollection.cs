@@ -18,8 +18,7 @@ namespace Telerik.Localization.Configuration
 		protected override object GetElementKey(ConfigurationElement element)
 		{
 			// Elements are keyed by their Key, so duplicates are detected on that value alone.
-			CultureMappingElement cme = (CultureMappingElement)element;
-			return cme.Key;
+			return ((CultureMappingElement)element).Key;
 		}
 	}
 }
